@@ -85,9 +85,9 @@ namespace XM_Net_Konfigurator
 			// as the Search menu item.
 			ListViewKontext = new MenuItem("Geräte suchen");
 			ListViewKontext.Click+=new EventHandler(this.MenuItemSuchen_Click);
-			// Parse throws if the saved configuration IP is not a valid address; that includes an
-			// empty string.
-			KonfigIP = IPAddress.Parse(CFG.KonfigIP);
+			// Parse throws if the saved configuration IP is not a valid address; a first start has
+			// none yet, so an empty string leaves KonfigIP null.
+			if(""!=CFG.KonfigIP) KonfigIP = IPAddress.Parse(CFG.KonfigIP);
 			Encode = new ASCIIEncoding();
 			Module = new ArrayList();
 			// One-shot search window; it is started by MenuItemSuchen_Click, which also starts the
@@ -704,6 +704,7 @@ namespace XM_Net_Konfigurator
 			Client.Port = ((IPEndPoint)Sucher.LocalEndPoint).Port;
 			// Modules listen on UDP port 10000; the query goes to every host on the segment.
 			EndPoint sendpoint=new IPEndPoint(IPAddress.Broadcast, 10000);
+			Sucher.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, true);
 			Sucher.Connect(sendpoint);
 			Sucher.Send(Encode.GetBytes("CFG?"));
 			// The send socket is closed before the reply socket binds, because both use the same
@@ -781,16 +782,16 @@ namespace XM_Net_Konfigurator
 								((XM_Net)Module[ModulIndex]).Netmask=address.ToString();
 								break;
 							case 'N':
-								// The text ends at the first comma after offset 13; if the only
-								// comma comes before 13, the field is left as it was.
-								Index = Print.IndexOf(',');
+								// The text ends at the first comma from offset 13 on; without one
+								// the field is left as it was.
+								Index = Print.IndexOf(',',13);
 								if(13<=Index)
 								{
 									((XM_Net)Module[ModulIndex]).Name=Print.Substring(13,Index-13);
 								}
 								break;
 							case 'T':
-								Index = Print.IndexOf(',');
+								Index = Print.IndexOf(',',13);
 								if(13<=Index)
 								{
 									((XM_Net)Module[ModulIndex]).Typ=Print.Substring(13,Index-13);
@@ -800,7 +801,7 @@ namespace XM_Net_Konfigurator
 								((XM_Net)Module[ModulIndex]).UDPDatenPort=((uint)Antwort[13]<<8)+(uint)Antwort[14];
 								break;
 							case 'V':
-								Index = Print.IndexOf(',');
+								Index = Print.IndexOf(',',13);
 								if(13<=Index)
 								{
 									((XM_Net)Module[ModulIndex]).Version=Print.Substring(13,Index-13);
