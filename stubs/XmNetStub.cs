@@ -42,6 +42,12 @@ namespace XmNetStub
 			catch(SocketException e) { M.Sock = null; Console.WriteLine("  " + IP + " ist hier keine Adresse: " + e.Message); }
 		}
 
+		/// <summary>Four bytes from Start on, first octet first.</summary>
+		static IPAddress Adresse(byte[] Buf, int Start)
+		{
+			return new IPAddress(new byte[] { Buf[Start], Buf[Start + 1], Buf[Start + 2], Buf[Start + 3] });
+		}
+
 		static Modul MitSeriennummer(string Text, int Start)
 		{
 			if(Text.Length < Start + 6) return null;
@@ -84,7 +90,7 @@ namespace XmNetStub
 			}
 			else if(Text.StartsWith("CFG!I@") && Len >= 17 && (M = MitSeriennummer(Text, 6)) != null)
 			{
-				NeueIP(M, new IPAddress(new byte[] { Buf[13], Buf[14], Buf[15], Buf[16] }));
+				NeueIP(M, Adresse(Buf, 13));
 				Console.WriteLine("CFG!I " + M.Seriennummer + ": IP " + M.IP);
 			}
 			else if(Text.StartsWith("BE!M@") && Len >= 18 && (M = MitSeriennummer(Text, 5)) != null)
@@ -100,9 +106,9 @@ namespace XmNetStub
 			{
 				switch(Text[4])
 				{
-					case 'D': if(Len >= 9) Ziel.DatenIP = new IPAddress(new byte[] { Buf[5], Buf[6], Buf[7], Buf[8] }); break;
-					case 'G': if(Len >= 9) Ziel.Gateway = new IPAddress(new byte[] { Buf[5], Buf[6], Buf[7], Buf[8] }); break;
-					case 'M': if(Len >= 9) Ziel.Netmask = new IPAddress(new byte[] { Buf[5], Buf[6], Buf[7], Buf[8] }); break;
+					case 'D': if(Len >= 9) Ziel.DatenIP = Adresse(Buf, 5); break;
+					case 'G': if(Len >= 9) Ziel.Gateway = Adresse(Buf, 5); break;
+					case 'M': if(Len >= 9) Ziel.Netmask = Adresse(Buf, 5); break;
 					case 'U': if(Len >= 7) Ziel.UDPDatenPort = (Buf[5] << 8) + Buf[6]; break;
 					case 'F': Ziel.KonfigByte = Buf[5]; break;
 					case 'N': Ziel.Name = Text.Substring(5).Split('\0')[0]; break;
