@@ -9,9 +9,13 @@ if ! dpkg -s $pakete >/dev/null 2>&1; then
 fi
 if [ -z "$DISPLAY" ]; then
 	export DISPLAY=:99
-	if [ ! -e /tmp/.X11-unix/X99 ]; then
-		Xvfb :99 -screen 0 1024x768x24 >/dev/null 2>&1 &
-		for i in $(seq 50); do [ -e /tmp/.X11-unix/X99 ] && break; sleep 0.1; done
+	# A lock and socket left from an earlier boot are no server: ask whether the lock's process runs.
+	read -r pid 2>/dev/null </tmp/.X99-lock || pid=
+	if [ "$(cat /proc/$pid/comm 2>/dev/null)" != Xvfb ]; then
+		# -displayfd writes the display's number once the server takes connections.
+		exec 3< <(exec Xvfb :99 -screen 0 1024x768x24 -displayfd 1 2>/dev/null)
+		read -r _ <&3 || true
+		exec 3<&-
 	fi
 fi
 ip netns list | grep -qw xmnet || ip netns add xmnet
