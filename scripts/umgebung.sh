@@ -9,14 +9,9 @@ if ! dpkg -s $pakete >/dev/null 2>&1; then
 fi
 if [ -z "$DISPLAY" ]; then
 	export DISPLAY=:99
-	# A lock and socket left from an earlier boot are no server: ask whether the lock's process runs.
-	read -r pid 2>/dev/null </tmp/.X99-lock || pid=
-	if [ "$(cat /proc/$pid/comm 2>/dev/null)" != Xvfb ]; then
-		# -displayfd writes the display's number once the server takes connections.
-		exec 3< <(exec Xvfb :99 -screen 0 1024x768x24 -displayfd 1 2>/dev/null)
-		read -r _ <&3 || true
-		exec 3<&-
-	fi
+	# Xvfb writes the display's number to -displayfd once it takes connections. It replaces a lock
+	# and socket left from an earlier boot, and ends at once when a server runs on :99 already.
+	read -r _ < <(exec Xvfb :99 -screen 0 1024x768x24 -displayfd 1 2>/dev/null) || true
 fi
 ip netns list | grep -qw xmnet || ip netns add xmnet
 ip -n xmnet link set lo up
