@@ -30,14 +30,15 @@ namespace XM_Net_Konfigurator
 		public bool Save()
 		{
 			// Any failure to create, write or serialize shows the error message and yields false;
-			// the writer is not closed on that path.
+			// the writer is closed on that path too.
+			XmlTextWriter w = null;
 			try
 			{
 				// xml serializer erzeugen, mit Typ der Klasse initialisieren
 				XmlSerializer s = new XmlSerializer(typeof(Einstellungen));
 
 				// textwriter, in den der serializer schreibt
-				XmlTextWriter w = new XmlTextWriter( System.Windows.Forms.Application.StartupPath  + @"\Konfigurator.cfg", Encoding.UTF8);
+				w = new XmlTextWriter( System.Windows.Forms.Application.StartupPath  + @"\Konfigurator.cfg", Encoding.UTF8);
 
 				// Leserlichkeit :-)
                 w.Formatting = Formatting.Indented;
@@ -50,6 +51,9 @@ namespace XM_Net_Konfigurator
 			}
 			catch( Exception ee)
 			{
+				// Close writes what is still buffered, so it can fail as the writing did; the file
+				// is released all the same.
+				try { if(null!=w) w.Close(); } catch {}
 				// The message box makes Save block the caller until it is confirmed, so it must
 				// run on the UI thread.
 				MessageBox.Show(ee.Message, "Fehler beim Sichern der Einstellungen", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -64,13 +68,14 @@ namespace XM_Net_Konfigurator
 		/// <returns>Gibt true zurück, wenn das Laden erfolgreich</returns>
 		public bool Load()
 		{
+            XmlTextReader r = null;
             try
             {
                 // xml serializer erzeugen, mit Typ der Klasse initialisieren
                 XmlSerializer s = new XmlSerializer(typeof(Einstellungen));
 
                 // textreader, aus dem der serializer liest
-                XmlTextReader r = new XmlTextReader(System.Windows.Forms.Application.StartupPath + @"\Konfigurator.cfg");
+                r = new XmlTextReader(System.Windows.Forms.Application.StartupPath + @"\Konfigurator.cfg");
                 // Setting no resolver keeps external resources referenced by the file from being
                 // fetched while reading.
                 r.XmlResolver = null;
@@ -89,7 +94,8 @@ namespace XM_Net_Konfigurator
             catch
             {
                 // A missing, unreadable or malformed file returns false silently and leaves
-                // KonfigIP unchanged.
+                // KonfigIP unchanged; the reader is closed, so the file is not kept open.
+                if(null!=r) r.Close();
                 return false;
             }
             return true;

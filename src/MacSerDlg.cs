@@ -319,18 +319,25 @@ namespace XM_Net_Konfigurator
 			Buf[BufIdx++] = (byte)Byte3.Value;
 			Buf[BufIdx++] = (byte)Byte4.Value;
 			Buf[BufIdx++] = (byte)Byte5.Value;
-			UdpSnd.Send(Buf, BufIdx, Remote);
-			// Spaces the MAC broadcast and the serial broadcast apart.
-			Thread.Sleep(100);
+			try
+			{
+				UdpSnd.Send(Buf, BufIdx, Remote);
+				// Spaces the MAC broadcast and the serial broadcast apart.
+				Thread.Sleep(100);
 
-			Char= Encode.GetBytes("BE!S@" + Seriennummer + ","+ TextBoxSeriennummer.Text);
-			UdpSnd.Send(Char, Char.Length, Remote);
+				Char= Encode.GetBytes("BE!S@" + Seriennummer + ","+ TextBoxSeriennummer.Text);
+				UdpSnd.Send(Char, Char.Length, Remote);
+			}
+			finally
+			{
+				// Also after a failed send, whose error then shows: the dialog has no close box, so
+				// its buttons must work again.
+				UdpSnd.Close();
 
-			UdpSnd.Close();
+				Thread.Sleep(100);
 
-			Thread.Sleep(100);
-
-			ButtonOK.Enabled = ButtonCancel.Enabled =	true;
+				ButtonOK.Enabled = ButtonCancel.Enabled =	true;
+			}
 
 			DialogResult = System.Windows.Forms.DialogResult.OK;
 

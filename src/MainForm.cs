@@ -91,8 +91,9 @@ namespace XM_Net_Konfigurator
 			Encode = new ASCIIEncoding();
 			Module = new ArrayList();
 			// One-shot search window; it is started by MenuItemSuchen_Click, which also starts the
-			// thread.
+			// thread. Elapsed runs on the window's thread, since it fills the list and the menu.
 			SuchTimer = new System.Timers.Timer(500);
+			SuchTimer.SynchronizingObject = this;
 			SuchTimer.Elapsed+=new System.Timers.ElapsedEventHandler(SuchTimer_Elapsed);
 			SuchTimer.Stop();
 			ArrayList Bits = new ArrayList();
@@ -672,9 +673,13 @@ namespace XM_Net_Konfigurator
 
 		private void MenuItemSuchen_Click(object sender, System.EventArgs e)
 		{
-			// Turned on again only by the timer, so only one search runs at a time.
+			// Turned on again only by the timer, so only one search runs at a time; the same holds
+			// for the list's context menu item.
 			MenuItemSuchen.Enabled=false;
+			ListViewKontext.Enabled=false;
 			clearAnzeige();
+			// The old rows go with Module, so that none can be selected while Module is empty.
+			ListViewModule.Items.Clear();
 			// Cleared before the thread starts, because only the search thread writes to Module.
 			Module.Clear();
 			SuchThread = new Thread(new ThreadStart(suchen));
@@ -683,7 +688,8 @@ namespace XM_Net_Konfigurator
 		}
 
 		/// <summary>
-		/// Runs on its own thread and never returns; SuchTimer ends it with Abort after 500 ms.
+		/// Runs on its own thread and, once the query is out, never returns; SuchTimer ends it with
+		/// Abort after 500 ms.
 		/// Module is only filled here and read by the timer after the abort.
 		/// </summary>
 		private void suchen()
@@ -705,8 +711,18 @@ namespace XM_Net_Konfigurator
 			// Modules listen on UDP port 10000; the query goes to every host on the segment.
 			EndPoint sendpoint=new IPEndPoint(IPAddress.Broadcast, 10000);
 			Sucher.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, true);
-			Sucher.Connect(sendpoint);
-			Sucher.Send(Encode.GetBytes("CFG?"));
+			try
+			{
+				Sucher.Connect(sendpoint);
+				Sucher.Send(Encode.GetBytes("CFG?"));
+			}
+			catch(SocketException)
+			{
+				// Without a network (no route to the broadcast address) the query cannot go out:
+				// the search ends with an empty list instead of the exception ending the program.
+				Sucher.Close();
+				return;
+			}
 			// The send socket is closed before the reply socket binds, because both use the same
 			// local port.
 			Sucher.Shutdown(SocketShutdown.Both);
@@ -853,6 +869,7 @@ namespace XM_Net_Konfigurator
 			IPAddress Lokal = new IPAddress(localaddr.AddressList[0].Address);
 			StatusBarPanelIP.Text = "Lokale IP: "+Lokal.ToString();
 			MenuItemSuchen.Enabled=true;
+			ListViewKontext.Enabled=true;
 		}
 
 		private void ListViewModule_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -954,9 +971,9 @@ namespace XM_Net_Konfigurator
 				}
 				// Zero is rejected here even though the control allows it.
 				int Port = (int)NUD_UDP_Daten.Value;
-				if((1>Port)||(65536<Port))
+				if((1>Port)||(65535<Port))
 				{
-					Exception exc = new Exception("Die Portnummer muß im Bereich von 1 bis 65536 liegen.");					
+					Exception exc = new Exception("Die Portnummer muß im Bereich von 1 bis 65535 liegen.");					
 					throw exc;
 				}
 			}
@@ -969,142 +986,149 @@ namespace XM_Net_Konfigurator
 
 			// Wenn wir hier sind, sind die Eingaben OK und wir senden die neuen Daten
 			UdpClient sender = new UdpClient(); //Create UdpClient
-
-			// Zuerst die IP
-			sendbyte = Encode.GetBytes("CFG!I@"+ModInfo.Seriennummer+',');
-			byte[] IPbyte=new byte[sendbyte.Length+4];
-			index=0;
-			while(index<sendbyte.Length)
+			try
 			{
-				IPbyte[index]=sendbyte[index];
-				index++;
-			}
-			// Bytes go out lowest first, in the same order the search reply uses.
-			IPbyte[index++]=(byte)(IP&0x000000ff);
-			IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
-			IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
-			IPbyte[index]=(byte)((IP&0xff000000)>>24);
-			sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Broadcast, 10000) );
-			// 50 ms gap between commands, so the commands arrive as separate datagrams spaced in
-			// time.
-			Thread.Sleep(50);
+				// Zuerst die IP
+				sendbyte = Encode.GetBytes("CFG!I@"+ModInfo.Seriennummer+',');
+				byte[] IPbyte=new byte[sendbyte.Length+4];
+				index=0;
+				while(index<sendbyte.Length)
+				{
+					IPbyte[index]=sendbyte[index];
+					index++;
+				}
+				// Bytes go out lowest first, in the same order the search reply uses.
+				IPbyte[index++]=(byte)(IP&0x000000ff);
+				IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
+				IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
+				IPbyte[index]=(byte)((IP&0xff000000)>>24);
+				sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Broadcast, 10000) );
+				// 50 ms gap between commands, so the commands arrive as separate datagrams spaced in
+				// time.
+				Thread.Sleep(50);
 
-			// Dann das Datenziel
-			IP = (uint)IPAddress.Parse(TextBoxD.Text).Address;
-			sendbyte = Encode.GetBytes("CFG!D");
-			IPbyte=new byte[sendbyte.Length+4];
-			index=0;
-			while(index<sendbyte.Length)
+				// Dann das Datenziel
+				IP = (uint)IPAddress.Parse(TextBoxD.Text).Address;
+				sendbyte = Encode.GetBytes("CFG!D");
+				IPbyte=new byte[sendbyte.Length+4];
+				index=0;
+				while(index<sendbyte.Length)
+				{
+					IPbyte[index]=sendbyte[index];
+					index++;
+				}
+				IPbyte[index++]=(byte)(IP&0x000000ff);
+				IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
+				IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
+				IPbyte[index]=(byte)((IP&0xff000000)>>24);
+				// Each command uses the configuration IP that was set above, not the module's old
+				// address.
+				sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000) );
+				Thread.Sleep(50);
+
+				// und das Gateway
+				IP = (uint)IPAddress.Parse(TextBoxG.Text).Address;
+				sendbyte = Encode.GetBytes("CFG!G");
+				IPbyte=new byte[sendbyte.Length+4];
+				index=0;
+				while(index<sendbyte.Length)
+				{
+					IPbyte[index]=sendbyte[index];
+					index++;
+				}
+				IPbyte[index++]=(byte)(IP&0x000000ff);
+				IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
+				IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
+				IPbyte[index]=(byte)((IP&0xff000000)>>24);
+				sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000) );
+				Thread.Sleep(50);
+
+				// und dann die Netzmaske
+				IP = (uint)IPAddress.Parse(TextBoxM.Text).Address;
+				sendbyte = Encode.GetBytes("CFG!M");
+				IPbyte=new byte[sendbyte.Length+4];
+				index=0;
+				while(index<sendbyte.Length)
+				{
+					IPbyte[index]=sendbyte[index];
+					index++;
+				}
+				IPbyte[index++]=(byte)(IP&0x000000ff);
+				IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
+				IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
+				IPbyte[index]=(byte)((IP&0xff000000)>>24);
+				sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000) );
+				Thread.Sleep(50);
+
+				uint UDPPort = (uint)NUD_UDP_Daten.Value;
+
+				// UDP Port
+				sendbyte = Encode.GetBytes("CFG!U");
+				IPbyte=new byte[sendbyte.Length+2];
+				index=0;
+				while(index<sendbyte.Length)
+				{
+					IPbyte[index]=sendbyte[index];
+					index++;
+				}
+				// The port goes out high byte first, as the module reports it.
+				IPbyte[index++]=(byte)((UDPPort&0x0000ff00)>>8);
+				IPbyte[index]=(byte)(UDPPort&0x000000ff);
+				sender.Send(IPbyte,IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000));
+				Thread.Sleep(50);
+
+				// Name
+				sendbyte = Encode.GetBytes("CFG!N"+TextBoxName.Text);
+				IPbyte=new byte[sendbyte.Length+1];
+				index=0;
+				while(index<sendbyte.Length)
+				{
+					IPbyte[index]=sendbyte[index];
+					index++;
+				}
+				IPbyte[index]=(byte)(0);
+				sender.Send(IPbyte,IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000));
+				Thread.Sleep(50);
+
+				// zum Schluß das Konfigurationsbyte
+				sendbyte = Encode.GetBytes("CFG!F");
+				IPbyte=new byte[sendbyte.Length+1];
+				index=0;
+				while(index<sendbyte.Length)
+				{
+					IPbyte[index]=sendbyte[index];
+					index++;
+				}
+				// KonfigByte holds the eight check boxes, bit 0 to bit 7.
+				IPbyte[index]=KonfigByte.Value;
+				sender.Send(IPbyte,IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000));
+				Thread.Sleep(50);
+
+				// Damit der Empfänger alle Daten vollständig hat noch einmal die IP
+				IP = (uint)IPAddress.Parse(TextBoxI.Text).Address;
+				sendbyte = Encode.GetBytes("CFG!I@"+ModInfo.Seriennummer+',');
+				IPbyte=new byte[sendbyte.Length+4];
+				index=0;
+				while(index<sendbyte.Length)
+				{
+					IPbyte[index]=sendbyte[index];
+					index++;
+				}
+				IPbyte[index++]=(byte)(IP&0x000000ff);
+				IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
+				IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
+				IPbyte[index]=(byte)((IP&0xff000000)>>24);
+				sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Broadcast, 10000) );
+				Thread.Sleep(50);
+			}
+			finally
 			{
-				IPbyte[index]=sendbyte[index];
-				index++;
+				// Zum Schluß schließen wir noch das Sende-Socket
+				// This runs after a failed send too, whose error then shows, so that the button works
+				// again.
+				sender.Close();
+				ButtonCFG.Enabled=true;
 			}
-			IPbyte[index++]=(byte)(IP&0x000000ff);
-			IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
-			IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
-			IPbyte[index]=(byte)((IP&0xff000000)>>24);
-			// Each command uses the configuration IP that was set above, not the module's old
-			// address.
-			sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000) );
-			Thread.Sleep(50);
-
-			// und das Gateway
-			IP = (uint)IPAddress.Parse(TextBoxG.Text).Address;
-			sendbyte = Encode.GetBytes("CFG!G");
-			IPbyte=new byte[sendbyte.Length+4];
-			index=0;
-			while(index<sendbyte.Length)
-			{
-				IPbyte[index]=sendbyte[index];
-				index++;
-			}
-			IPbyte[index++]=(byte)(IP&0x000000ff);
-			IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
-			IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
-			IPbyte[index]=(byte)((IP&0xff000000)>>24);
-			sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000) );
-			Thread.Sleep(50);
-
-			// und dann die Netzmaske
-			IP = (uint)IPAddress.Parse(TextBoxM.Text).Address;
-			sendbyte = Encode.GetBytes("CFG!M");
-			IPbyte=new byte[sendbyte.Length+4];
-			index=0;
-			while(index<sendbyte.Length)
-			{
-				IPbyte[index]=sendbyte[index];
-				index++;
-			}
-			IPbyte[index++]=(byte)(IP&0x000000ff);
-			IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
-			IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
-			IPbyte[index]=(byte)((IP&0xff000000)>>24);
-			sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000) );
-			Thread.Sleep(50);
-
-			uint UDPPort = (uint)NUD_UDP_Daten.Value;
-
-			// UDP Port
-			sendbyte = Encode.GetBytes("CFG!U");
-			IPbyte=new byte[sendbyte.Length+2];
-			index=0;
-			while(index<sendbyte.Length)
-			{
-				IPbyte[index]=sendbyte[index];
-				index++;
-			}
-			// The port goes out high byte first, as the module reports it.
-			IPbyte[index++]=(byte)((UDPPort&0x0000ff00)>>8);
-			IPbyte[index]=(byte)(UDPPort&0x000000ff);
-			sender.Send(IPbyte,IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000));
-			Thread.Sleep(50);
-
-			// Name
-			sendbyte = Encode.GetBytes("CFG!N"+TextBoxName.Text);
-			IPbyte=new byte[sendbyte.Length+1];
-			index=0;
-			while(index<sendbyte.Length)
-			{
-				IPbyte[index]=sendbyte[index];
-				index++;
-			}
-			IPbyte[index]=(byte)(0);
-			sender.Send(IPbyte,IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000));
-			Thread.Sleep(50);
-
-			// zum Schluß das Konfigurationsbyte
-			sendbyte = Encode.GetBytes("CFG!F");
-			IPbyte=new byte[sendbyte.Length+1];
-			index=0;
-			while(index<sendbyte.Length)
-			{
-				IPbyte[index]=sendbyte[index];
-				index++;
-			}
-			// KonfigByte holds the eight check boxes, bit 0 to bit 7.
-			IPbyte[index]=KonfigByte.Value;
-			sender.Send(IPbyte,IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000));
-			Thread.Sleep(50);
-
-			// Damit der Empfänger alle Daten vollständig hat noch einmal die IP
-			IP = (uint)IPAddress.Parse(TextBoxI.Text).Address;
-			sendbyte = Encode.GetBytes("CFG!I@"+ModInfo.Seriennummer+',');
-			IPbyte=new byte[sendbyte.Length+4];
-			index=0;
-			while(index<sendbyte.Length)
-			{
-				IPbyte[index]=sendbyte[index];
-				index++;
-			}
-			IPbyte[index++]=(byte)(IP&0x000000ff);
-			IPbyte[index++]=(byte)((IP&0x0000ff00)>>8);
-			IPbyte[index++]=(byte)((IP&0x00ff0000)>>16);
-			IPbyte[index]=(byte)((IP&0xff000000)>>24);
-			sender.Send(IPbyte, IPbyte.Length,new IPEndPoint(IPAddress.Broadcast, 10000) );
-			Thread.Sleep(50);
-			
-			// Zum Schluß schließen wir noch das Sende-Socket
-			sender.Close();
 
 			// Eintrag aus dem ARP löschen
 			ProcessStartInfo startinfo = new ProcessStartInfo("arp","-d "+IPAddress.Parse(CFG.KonfigIP).ToString());
@@ -1113,9 +1137,9 @@ namespace XM_Net_Konfigurator
 			Process arpdel = new Process();
 			arpdel.StartInfo=startinfo;
 			arpdel.Start();
+			arpdel.Dispose();
 
 			// So - und nun wird wieder gesucht
-			ButtonCFG.Enabled=true;
 			TextBoxI.Enabled=false;
 			TextBoxD.Enabled=false;
 			TextBoxG.Enabled=false;

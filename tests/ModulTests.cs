@@ -19,12 +19,22 @@ namespace XM_Net_Konfigurator.Tests
 			using(new Module())
 			{
 				MainForm F = Hauptfenster();
-				foreach(string Menue in new[] { "MenuItemSuchen", "ListViewKontext" })
+				// As under a debugger: a control used from a thread other than its own throws, and the
+				// search would not end.
+				Control.CheckForIllegalCrossThreadCalls = true;
+				try
 				{
-					List<string[]> Zeilen = Suche(F, Menue);
-					Assert.Equal(2, Zeilen.Count);
-					Assert.Equal(new[] { "100001", "XM-NET", "Modul", "127.0.0.11", "127.0.0.1", "10001", "1.0" }, Zeilen[0]);
-					Assert.Equal(new[] { "100002", "127.0.0.12" }, new[] { Zeilen[1][0], Zeilen[1][3] });
+					foreach(string Menue in new[] { "MenuItemSuchen", "ListViewKontext" })
+					{
+						List<string[]> Zeilen = Suche(F, Menue);
+						Assert.Equal(2, Zeilen.Count);
+						Assert.Equal(new[] { "100001", "XM-NET", "Modul", "127.0.0.11", "127.0.0.1", "10001", "1.0" }, Zeilen[0]);
+						Assert.Equal(new[] { "100002", "127.0.0.12" }, new[] { Zeilen[1][0], Zeilen[1][3] });
+					}
+				}
+				finally
+				{
+					Control.CheckForIllegalCrossThreadCalls = false;
 				}
 				F.Dispose();
 			}
