@@ -683,6 +683,9 @@ namespace XM_Net_Konfigurator
 			// Cleared before the thread starts, because only the search thread writes to Module.
 			Module.Clear();
 			SuchThread = new Thread(new ThreadStart(suchen));
+			// Once the window is gone the timer can no longer end the thread on the window's thread,
+			// so it must not keep the program running.
+			SuchThread.IsBackground = true;
 			SuchThread.Start();
 			SuchTimer.Start();
 		}

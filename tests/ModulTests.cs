@@ -36,7 +36,12 @@ namespace XM_Net_Konfigurator.Tests
 				{
 					Control.CheckForIllegalCrossThreadCalls = false;
 				}
+				// A search still running when the window goes must not keep the program alive.
+				Klick(F, "MenuItemSuchen");
 				F.Dispose();
+				Thread.Sleep(1000);
+				Thread Suchlauf = Feld<Thread>(F, "SuchThread");
+				Assert.True(Suchlauf.IsBackground || !Suchlauf.IsAlive);
 			}
 		}
 
