@@ -32,7 +32,7 @@ namespace XM_Net_Konfigurator
 
 			// This runs after InitializeComponent, which creates PictureBoxLogo. White pixels of
 			// the logo become transparent.
-			PictureBoxLogo.Image = (System.Drawing.Image)((System.Drawing.Bitmap)ResMgr.GetObject("LogoBmp"));
+			PictureBoxLogo.Image = (System.Drawing.Bitmap)ResMgr.GetObject("LogoBmp");
 			((System.Drawing.Bitmap)PictureBoxLogo.Image).MakeTransparent(System.Drawing.Color.White);
 
 			this.LabelVersion.Text += " " + System.Windows.Forms.Application.ProductVersion; 

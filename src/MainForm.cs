@@ -887,7 +887,7 @@ namespace XM_Net_Konfigurator
 				TextBoxM.Text=AktModul.Netmask;
 				// NumericUpDown throws if the value is above its Maximum of 65536; a two-byte port
 				// never goes that high.
-				NUD_UDP_Daten.Value=(decimal)AktModul.UDPDatenPort;
+				NUD_UDP_Daten.Value=AktModul.UDPDatenPort;
 				TextBoxName.Text=AktModul.Name;
 				KonfigByte.Value=AktModul.KonfigByte;
 				TextBoxI.Enabled=true;
@@ -1089,7 +1089,7 @@ namespace XM_Net_Konfigurator
 					IPbyte[index]=sendbyte[index];
 					index++;
 				}
-				IPbyte[index]=(byte)(0);
+				IPbyte[index]=0;
 				sender.Send(IPbyte,IPbyte.Length,new IPEndPoint(IPAddress.Parse(CFG.KonfigIP), 10000));
 				Thread.Sleep(50);
 
@@ -1186,7 +1186,7 @@ namespace XM_Net_Konfigurator
 
 		private void ListViewModule_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			if((MouseButtons)e.Button==MouseButtons.Right)
+			if(e.Button==MouseButtons.Right)
 			{
 				MenuItem[] Kontext = new MenuItem[]{ListViewKontext};
 				ContextMenu KontextMenu = new ContextMenu(Kontext);
