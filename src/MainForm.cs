@@ -968,16 +968,14 @@ namespace XM_Net_Konfigurator
 				// TextBoxName also has MaxLength 10, but text set from code can be longer.
 				if(10<TextBoxName.Text.Length)
 				{
-					Exception exc = new Exception("Der Name für das Gerät darf maximal 10 Zeichen\r\n"
+					throw new Exception("Der Name für das Gerät darf maximal 10 Zeichen\r\n"
 						+"(aktuell "+TextBoxName.Text.Length.ToString()+") enthalten.");
-					throw exc;
 				}
 				// Zero is rejected here even though the control allows it.
 				int Port = (int)NUD_UDP_Daten.Value;
 				if((1>Port)||(65535<Port))
 				{
-					Exception exc = new Exception("Die Portnummer muß im Bereich von 1 bis 65535 liegen.");					
-					throw exc;
+					throw new Exception("Die Portnummer muß im Bereich von 1 bis 65535 liegen.");
 				}
 			}
 			catch(Exception exc)
@@ -1188,8 +1186,7 @@ namespace XM_Net_Konfigurator
 		{
 			if(e.Button==MouseButtons.Right)
 			{
-				MenuItem[] Kontext = new MenuItem[]{ListViewKontext};
-				ContextMenu KontextMenu = new ContextMenu(Kontext);
+				ContextMenu KontextMenu = new ContextMenu(new MenuItem[]{ListViewKontext});
 				KontextMenu.Show(this,new Point(e.X,e.Y));
 			}
 		}
