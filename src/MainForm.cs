@@ -697,7 +697,7 @@ namespace XM_Net_Konfigurator
 		/// </summary>
 		private void suchen()
 		{
-			string Print="";
+			string AntwortText="";
 			string Serial="";
 			int ModulIndex=-1;
 			int Index=0;
@@ -749,12 +749,12 @@ namespace XM_Net_Konfigurator
 				{
 					// The whole 4096-byte buffer is decoded, so the text keeps the trailing zero
 					// bytes; only IndexOf and Substring at fixed offsets are used on it.
-					Print=Encode.GetString(Antwort);
-					if(-1!=Print.IndexOf("CFG>"))
+					AntwortText=Encode.GetString(Antwort);
+					if(-1!=AntwortText.IndexOf("CFG>"))
 					{
 						// A module sends one datagram per field, so replies are merged by serial
 						// number into a single entry.
-						Serial=Print.Substring(6,6);
+						Serial=AntwortText.Substring(6,6);
 						ModulIndex=-1;
 						if(0<Module.Count)
 						{
@@ -775,7 +775,7 @@ namespace XM_Net_Konfigurator
 						}
 						// Unknown field letters are ignored; the entry still exists with only its
 						// serial number set.
-						switch(Print[4])
+						switch(AntwortText[4])
 						{
 							case 'D':
 								IPAdd=((long)Antwort[16]<<24)+((long)Antwort[15]<<16)+((long)Antwort[14]<<8)+((long)Antwort[13]);
@@ -803,27 +803,27 @@ namespace XM_Net_Konfigurator
 							case 'N':
 								// The text ends at the first comma from offset 13 on; without one
 								// the field is left as it was.
-								Index = Print.IndexOf(',',13);
+								Index = AntwortText.IndexOf(',',13);
 								if(13<=Index)
 								{
-									((XM_Net)Module[ModulIndex]).Name=Print.Substring(13,Index-13);
+									((XM_Net)Module[ModulIndex]).Name=AntwortText.Substring(13,Index-13);
 								}
 								break;
 							case 'T':
-								Index = Print.IndexOf(',',13);
+								Index = AntwortText.IndexOf(',',13);
 								if(13<=Index)
 								{
-									((XM_Net)Module[ModulIndex]).Typ=Print.Substring(13,Index-13);
+									((XM_Net)Module[ModulIndex]).Typ=AntwortText.Substring(13,Index-13);
 								}
 								break;
 							case 'U':
 								((XM_Net)Module[ModulIndex]).UDPDatenPort=((uint)Antwort[13]<<8)+(uint)Antwort[14];
 								break;
 							case 'V':
-								Index = Print.IndexOf(',',13);
+								Index = AntwortText.IndexOf(',',13);
 								if(13<=Index)
 								{
-									((XM_Net)Module[ModulIndex]).Version=Print.Substring(13,Index-13);
+									((XM_Net)Module[ModulIndex]).Version=AntwortText.Substring(13,Index-13);
 								}
 								break;
 						}
